@@ -50,10 +50,16 @@ namespace SmartView.CustomLogic.Tests
 			return new ScriptTagWrapper(tagName).GetSubscribedProperty(0);
 		}
 
+		// The window that AI holds, which it keeps in a private static field.
+		private static object Window()
+		{
+			return typeof(AI).GetField("m_oWindow", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		}
+
 		[Fact]
 		public void DocumentGivesTheWindowAndTheObjectsByName()
 		{
-			Assert.Same(m_oWindow, typeof(AI).GetField("m_oWindow", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+			Assert.Same(m_oWindow, Window());
 			foreach (KeyValuePair<string, GraphicObject> item in m_Objects)
 			{
 				Assert.Same(item.Value, typeof(AI).GetField("m_" + item.Key, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_AI));
@@ -180,7 +186,7 @@ namespace SmartView.CustomLogic.Tests
 			m_AI.Dispose();
 
 			Assert.All(m_Objects.Values, graphicObject => Assert.True(graphicObject.Disposed));
-			Assert.Null(typeof(AI).GetField("m_oWindow", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+			Assert.Null(Window());
 		}
 	}
 }
