@@ -391,13 +391,13 @@ namespace SmartView.CustomLogic
 
             double min = (double)Value.GetMember(".MinValue").Value;
 
-            double okrn = PV - min;
+            double offset = PV - min;
 
-            double stul = (double)(100 / (Value.GetMember(".MaxValue").Value - Value.GetMember(".MinValue").Value));
+            double percentPerUnit = (double)(100 / (Value.GetMember(".MaxValue").Value - Value.GetMember(".MinValue").Value));
 
-            double uhel = okrn * stul * 1.8;
+            double angle = offset * percentPerUnit * 1.8;
 
-            Image2.Angle = uhel-90;
+            Image2.Angle = angle-90;
 
 		}
 
