@@ -264,7 +264,7 @@ namespace SmartView.CustomLogic
 		
 				if (screenTagExpr.Contains('.')) arr = screenTagExpr.Split('.');
 				
-                string varRuntimePath = getScreenTag(arr[0].Replace('#'.ToString(), ""))._Name.Split('/').Last();
+                string varRuntimePath = getScreenTag(arr[0].Replace("#", ""))._Name.Split('/').Last();
 				
 				if (arr.Length > 1) for (int i=1; i<arr.Length; i++) varRuntimePath += '.' + arr[i];
 				
